@@ -14,9 +14,9 @@ public class LeaderboardController : MonoBehaviour {
 	static LeaderboardController instance = null;
 	public static LeaderboardController Instance { get { return instance; } }
 
-	private string leaderboard_top_star = "topstar";
-	private string leaderboard_top_level = "toplevel";
-	private string leaderboard_top_challenge = "topchallenge";
+	private string leaderboard_top_star = "LEADERBOARD_ID_STARS";
+	private string leaderboard_top_level = "LEADERBOARD_ID_LEVELS";
+	private string leaderboard_top_challenge = "LEADERBOARD_ID_CHALLENGE";
 
 	void Start() {
 		// Set the singleton instance.
@@ -51,8 +51,6 @@ public class LeaderboardController : MonoBehaviour {
 		if (!MPHelper.checkInternetAvail()) {
 			return;
 		}
-		// These fields are overwritten on every online call. GetTopStarRank and GetTopLevelRank
-		// query whichever ids are current, so the ids differ before and after this runs.
 		leaderboard_top_star = "LEADERBOARD_ID_STARS";
 		leaderboard_top_level = "LEADERBOARD_ID_LEVELS";
 		leaderboard_top_challenge = "LEADERBOARD_ID_CHALLENGE";
@@ -62,9 +60,10 @@ public class LeaderboardController : MonoBehaviour {
 			return;
 		}
 
-		// The callback only logs. Success shows up through Social.localUser.authenticated, which
-		// Authenticated reads.
+		// Success shows up through Social.localUser.authenticated, which Authenticated reads.
+		mAuthenticating = true;
 		Social.localUser.Authenticate((bool success) => {
+			mAuthenticating = false;
 			if (success) {
 				Debug.Log("Login Sucess===>" + Social.Active.localUser.authenticated);
 			}
@@ -193,6 +192,10 @@ public class LeaderboardController : MonoBehaviour {
 	}
 
 	public void OnLogOut() {
+		if (!MPHelper.checkInternetAvail()) {
+			return;
+		}
+		PlayGamesPlatform.Instance.SignOut();
 	}
 
 	public void ShowLeaderBoard() {
@@ -227,6 +230,7 @@ public class LeaderboardController : MonoBehaviour {
 					string output = string.Format(
 						"User: '{0}'; Score: {1}; Rank: {2}",
 						score.userID, score.value, score.rank);
+					Debug.Log(output);
 				}
 			}
 			else {
@@ -252,6 +256,7 @@ public class LeaderboardController : MonoBehaviour {
 					string output = string.Format(
 						"User: '{0}'; Score: {1}; Rank: {2}",
 						score.userID, score.value, score.rank);
+					Debug.Log(output);
 				}
 			}
 			else {
