@@ -99,6 +99,8 @@ public class LuckySpinWheel : MonoBehaviour {
 		if (curSpinItem < 0) {
 			return;
 		}
+		// Set only once the spin is taken, so an ignored tap can't change the prize being paid.
+		_curSpinItem = curSpinItem;
 		
 		// Resets to rotation 0 so the same torque always ends at the same angle.
 		_rigbody.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
@@ -169,8 +171,7 @@ public class LuckySpinWheel : MonoBehaviour {
 
 
 		Debug.LogError("==> item Id " + spinItem);
-		_curSpinItem = spinItem;
-		startWheel(_curSpinItem);
+		startWheel(spinItem);
 	}
 
 	private void finishWheel () {
