@@ -15,6 +15,7 @@ namespace BaseGame {
 		void Start() {
 			isPlaySound = PlayerPrefs.GetInt("sound_enabled", 1) == 1;
 			isPlayMusic = PlayerPrefs.GetInt("music_enabled", 1) == 1;
+			PlayBgMusic();
 		}
 
 		public void PlayButtonClick() {
