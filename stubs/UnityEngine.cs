@@ -73,7 +73,7 @@ namespace UnityEngine {
 	/// </summary>
 	public static class PlayerLoop {
 		public const float step = 0.02f;
-		public static float time;
+		static float time;
 		static List<KeyValuePair<float, IEnumerator>> coroutines = new List<KeyValuePair<float, IEnumerator>>();
 
 		public static void Run(float seconds) {
