@@ -81,6 +81,17 @@ public class LuckySpinWheel : MonoBehaviour {
 		this.RequestRewardBasedVideo();
 	}
 
+	// The ad is shared and outlives this wheel, so its handlers are removed when the wheel goes.
+	void OnDestroy () {
+		rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+		rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+		rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+		rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+		rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
+	}
+
 	private void RequestRewardBasedVideo () {
 		string adUnitId = AdsGoogleConfig.adUnitIdRewar;
 		// Create an empty ad request.

@@ -105,8 +105,11 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Unloads every object and coroutine, for a new scene.</summary>
+		/// <summary>Unloads every object and coroutine, for a new scene, calling the behaviours' OnDestroy.</summary>
 		public static void Reset() {
+			foreach (MonoBehaviour behaviour in GameObject.all.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray()) {
+				behaviour.Call("OnDestroy");
+			}
 			GameObject.all.Clear();
 			coroutines.Clear();
 		}

@@ -18,6 +18,8 @@ public class LuckySpinTests : SceneTest {
 	[Fact]
 	public void WatchedAdsAlternateNetworksAndEachDrawsAPrize() {
 		Open();
+		PlayerLoop.Reset(); // a scene change destroys the wheel; the shared ad must not keep calling it
+		Open();
 		Random.InitState(3); // draws items 2 and 7: 300 and 200 coins
 		scene.wheel.SpinAction();
 		PlayerLoop.Run(15);
@@ -26,7 +28,7 @@ public class LuckySpinTests : SceneTest {
 		Assert.Equal(300, Coins);
 		scene.wheel.SpinAction();
 		PlayerLoop.Run(15);
-		Assert.Contains("HandleRewardBasedVideoOpened", log.ToString());
+		Assert.Equal(1, log.ToString().Split("HandleRewardBasedVideoOpened").Length - 1);
 		Assert.Equal(500, Coins);
 		Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
 	}
