@@ -127,8 +127,7 @@ public class LeaderboardController : MonoBehaviour {
 		}
 		// PlayerPrefs.GetInt returns 0 for a missing key, so a fresh install reports 0.
 		int highStar = PlayerPrefs.GetInt("Stars");
-		// This literal must match the id DoAuthenticate assigns to leaderboard_top_star.
-		Social.ReportScore(highStar, "LEADERBOARD_ID_STARS", (bool success) => {
+		Social.ReportScore(highStar, leaderboard_top_star, (bool success) => {
 			if (success) {
 				Debug.Log("Update Score Success");
 			}
@@ -154,7 +153,7 @@ public class LeaderboardController : MonoBehaviour {
 			return;
 		}
 		int highLevel = PlayerPrefs.GetInt("next_level");
-		Social.ReportScore(highLevel, "LEADERBOARD_ID_LEVELS", (bool success) => {
+		Social.ReportScore(highLevel, leaderboard_top_level, (bool success) => {
 			if (success) {
 				Debug.Log("Update Score Success");
 			}
@@ -181,7 +180,7 @@ public class LeaderboardController : MonoBehaviour {
 			return;
 		}
 		int highChallengeLevel = PlayerPrefs.GetInt("next_challenge_level");
-		Social.ReportScore(highChallengeLevel, "LEADERBOARD_ID_CHALLENGE", (bool success) => {
+		Social.ReportScore(highChallengeLevel, leaderboard_top_challenge, (bool success) => {
 			if (success) {
 				Debug.Log("Update Score Success");
 			}
